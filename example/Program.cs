@@ -9,26 +9,21 @@ bool quit = false;
 Application.quitting += () => quit = true;
 Scene.Build();
 Engine.Frame();
-Show();
+Console.WriteLine(Show());
 for (string line; !quit && (line = Console.ReadLine()) != null;)
 {
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-    if (words.Length > 0 && !Command(words))
+    if (words.Length > 0)
     {
-        Console.WriteLine("usage: tap X Y | play | restart | exit | next | last | edit | delete | wait S | look");
-    }
-    else if (words.Length > 0)
-    {
-        Show();
+        Console.WriteLine(Command(words) ? Show() : "usage: tap X Y | play | restart | exit | next | last | edit | delete | wait S | look");
     }
 }
 
 bool Command(string[] words)
 {
     LevelManager level = Scene.levelManager;
-    UIManager ui = Scene.uIManager;
     float[] n = new float[words.Length - 1];
-    bool numbers = Enumerable.Range(0, n.Length).All(i => float.TryParse(words[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i]));
+    bool numbers = Enumerable.Range(0, n.Length).All(i => float.TryParse(words[i + 1], CultureInfo.InvariantCulture, out n[i]));
     switch (numbers ? words[0] + " " + n.Length : "")
     {
         case "tap 2":
@@ -36,11 +31,11 @@ bool Command(string[] words)
             Engine.Frame();
             return true;
         case "play 0":
-            return Press(ui.ClickOnce, true);
+            return Press(Scene.uIManager.ClickOnce, true);
         case "restart 0":
-            return Press(ui.Restart, true);
+            return Press(Scene.uIManager.Restart, true);
         case "exit 0":
-            return Press(ui.Exit, true);
+            return Press(Scene.uIManager.Exit, true);
         case "next 0":
             return Press(level.NextLevel, level.nextLevelButton.activeSelf);
         case "last 0":
@@ -57,13 +52,13 @@ bool Command(string[] words)
             foreach (BoxCollider2D box in UnityEngine.Object.FindObjectsOfType<BoxCollider2D>())
             {
                 Transform item = box.transform;
-                string marker = item.childCount > 0 && item.GetChild(0).gameObject.name == "Marker" ? " marker " + On(item.GetChild(0).gameObject.activeSelf) : "";
-                Console.WriteLine($"  {item.gameObject.name} {Position(item.position)} angle {item.localEulerAngles.z:0} collider {On(box.enabled)}{marker}");
+                bool marked = item.childCount > 0 && item.GetChild(0).gameObject.name == "Marker";
+                Console.WriteLine($"  {item.gameObject.name} {Position(item.position)} angle {item.localEulerAngles.z:0} collider {On(box.enabled)}"
+                    + (marked ? " marker " + On(item.GetChild(0).gameObject.activeSelf) : ""));
             }
             return true;
-        default:
-            return false;
     }
+    return false;
 }
 
 // A press is a touch over the UI for one frame, which the game ignores, then the button's method.
@@ -79,15 +74,14 @@ bool Press(Action button, bool shown)
     return true;
 }
 
-void Show()
+string Show()
 {
     LevelManager level = Scene.levelManager;
     Animator face = Scene.player.transform.GetChild(0).GetComponent<Animator>();
-    string expression = string.Join(",", new[] { "Blink", "Hit", "Vectory" }.Where(face.GetBool));
-    Console.WriteLine($"level {level.levelNow} \"{level.levelText.text}\" | pause {On(Scene.uIManager.stopInterface.activeSelf)}"
-        + $" | mid {On(Scene.uIManager.mid.activeSelf)} | next {On(level.nextLevelButton.activeSelf)} | last {On(level.lastLevelButton.activeSelf)}"
-        + $" | edit {On(Scene.player.isCreAndDes)} | ball {Position(Scene.player.transform.position)}"
-        + $" | face {(expression == "" ? "plain" : expression)} | blocks {level.walls.childCount}");
+    string expression = string.Join(",", new[] { "Blink", "Hit", "Vectory" }.Where(face.GetBool).DefaultIfEmpty("plain"));
+    return $"level {level.levelNow} \"{level.levelText.text}\" | pause {On(Scene.uIManager.stopInterface.activeSelf)} | mid {On(Scene.uIManager.mid.activeSelf)}"
+        + $" | next {On(level.nextLevelButton.activeSelf)} | last {On(level.lastLevelButton.activeSelf)} | edit {On(Scene.player.isCreAndDes)}"
+        + $" | ball {Position(Scene.player.transform.position)} | face {expression} | blocks {level.walls.childCount}";
 }
 
 string On(bool shown) => shown ? "on" : "off";
