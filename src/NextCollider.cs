@@ -31,12 +31,12 @@ public class NextCollider : MonoBehaviour
                 isActive = false;
                 // The next object's first child shows that it is now the one to touch.
                 next.transform.GetChild(0).gameObject.SetActive(true);
-                // The last link may be a plain object without this component; only its child is
-                // shown.
+                next.GetComponent<BoxCollider2D>().enabled = true;
+                // The last link may be a plain object without this component, such as the flag;
+                // only a link is marked active.
                 if (next.GetComponent<NextCollider>() != null)
                 {
                     next.GetComponent<NextCollider>().isActive = true;
-                    next.GetComponent<BoxCollider2D>().enabled = true;
                 }
                 return;
             }
