@@ -69,8 +69,7 @@ public class LevelManager : MonoBehaviour
         flag.transform.position = flagpos.flagPos[level];
         flag.transform.GetChild(0).gameObject.SetActive(true);
 
-        // This checks the old level index because levelNow has not been updated yet.
-        if (levelNow < 8)
+        if (level < 8)
         {
             flag.GetComponent<BoxCollider2D>().enabled = true;
         }
