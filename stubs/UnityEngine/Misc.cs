@@ -27,7 +27,6 @@ public class SpriteRenderer : Component
     public Color color = new Color(1, 1, 1, 1);
 }
 
-// An orthographic camera over a screen of pixelWidth x pixelHeight pixels, origin at the bottom left.
 public class Camera : Behaviour
 {
     public float orthographicSize = 5;
