@@ -54,10 +54,7 @@ public static class Engine
         foreach (var timer in timers.Where(t => t.due <= Time.time + 0.001f).ToList())
         {
             timers.Remove(timer);
-            if (timer.repeat > 0)
-            {
-                timers.Add(timer with { due = timer.due + timer.repeat });
-            }
+            if (timer.repeat > 0) timers.Add(timer with { due = timer.due + timer.repeat });
             if (timer.target != null) timer.target.Send(timer.method);
         }
 
