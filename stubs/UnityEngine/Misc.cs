@@ -33,7 +33,7 @@ public class Camera : Behaviour
 
     public int pixelWidth = 800, pixelHeight = 600;
 
-    public static Camera main => Engine.Live().FirstOrDefault(g => g.tag == "MainCamera")?.GetComponent<Camera>();
+    public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
 
     public Vector3 ScreenToWorldPoint(Vector3 p) =>
         transform.position + new Vector3(p.x - pixelWidth / 2f, p.y - pixelHeight / 2f, 0) * (2 * orthographicSize / pixelHeight);
