@@ -61,7 +61,7 @@ public class GameManager : MonoBehaviour
         // Level index 9 is the last, so it gets no next button.
         if (levelManager.levelNow != 9)
         {
-            levelManager. nextLevelButton.SetActive(true);
+            levelManager.nextLevelButton.SetActive(true);
         }
 
         // The end text list is indexed by level, so it needs an entry for every level.

@@ -39,6 +39,6 @@ public class RotateCollider : MonoBehaviour
     }
     private void RandomDir()
     {
-        isPositive = Random.Range(0, 2) == 1 ? true : false;
+        isPositive = Random.Range(0, 2) == 1;
     }
 }
