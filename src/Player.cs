@@ -55,7 +55,7 @@ public class Player : MonoBehaviour
                 // hits.
                 if (isCreAndDes && !isClick)
                 {
-                    RaycastHit2D hit = Test(pos);
+                    RaycastHit2D hit = HitAt(pos);
                     if (hit.collider == null)
                     {
                         Instantiate(ground, pos, Quaternion.identity,walls);
@@ -83,9 +83,9 @@ public class Player : MonoBehaviour
                 }
                 else
                 {
-                    // The ball launches only while Test() returns false, that is, while something
+                    // The ball launches only while IsInAir() returns false, that is, while something
                     // on layerMask overlaps it.
-                    if (Test())
+                    if (IsInAir())
                     {
                         return;
                     }
@@ -107,7 +107,7 @@ public class Player : MonoBehaviour
     }
 
     [ContextMenu("Test()")]
-    private bool Test()
+    private bool IsInAir()
     {
        if( Physics2D.OverlapBox(transform.position, new Vector2(1.05f, 1.05f), transform.localEulerAngles.z, layerMask) !=null)
         {
@@ -117,7 +117,7 @@ public class Player : MonoBehaviour
         return true;
     }
 
-    private RaycastHit2D Test(Vector3 pos)
+    private RaycastHit2D HitAt(Vector3 pos)
     {
         // A zero-length ray returns whichever collider lies under the point.
         return Physics2D.Raycast(pos, Vector2.zero);
