@@ -5,7 +5,7 @@ public class MoveCollider : MonoBehaviour
 {
     public List<Vector3> targetsPos = new List<Vector3>();
 
-    private Vector3 target ;
+    private Vector3 direction;
 
     private float oldDis = 1000;
 
@@ -21,12 +21,12 @@ public class MoveCollider : MonoBehaviour
         {
             // Heads for the first point as a unit direction, so speed is one world unit per
             // second.
-            target = (targetsPos[0] - transform.position).normalized;
+            direction = (targetsPos[0] - transform.position).normalized;
             count = 0;
         }
         else
         {
-            target = Vector3.zero;
+            direction = Vector3.zero;
             count = -1;
         }
     }
@@ -37,7 +37,7 @@ public class MoveCollider : MonoBehaviour
         
             if (!player.isCreAndDes)
             {
-                transform.position += target * Time.deltaTime;
+                transform.position += direction * Time.deltaTime;
                 // Squared distance to the current point; once it stops shrinking, the point has
                 // been passed.
                 float dis = (transform.position - targetsPos[count]).sqrMagnitude;
@@ -67,7 +67,7 @@ public class MoveCollider : MonoBehaviour
             count = 0;
         }
 
-        target = (targetsPos[count] - transform.position).normalized;
+        direction = (targetsPos[count] - transform.position).normalized;
         // Reset high so the first step toward the new point cannot trigger a switch at once.
         oldDis = 1000;
     }
